@@ -152,7 +152,7 @@ public static class LevelScene
         var mob = EngineHost.MakeAsset(new GameObject(name) { tag = "Mob" });
         mob.AddComponent<MobPath>();
         mob.AddComponent<MobHealth>().healthBarObject = bar.GetComponent<HealthBar>();
-        mob.AddComponent<PowerUpController>();
+        mob.AddComponent<PowerUpController>().SlowedSpeed = 0.5f;
         mob.AddComponent<CircleCollider2D>().radius = 0.6f;
         return mob;
     }

@@ -47,6 +47,7 @@ static class Game
         PointAt(Tile(tile).position);
         EngineHost.Run(2);
         Click(Tile(tile).position);
+        EngineHost.Run(1);
         return TurretAt(Tile(tile).position);
     }
 
