@@ -54,7 +54,8 @@ public class SceneLoaderAsync : MonoBehaviour
     }
 
     /// <summary>
-    /// Lowers a by a growing step each frame and stops once it reaches 0.
+    /// Lowers a from 255 by a growing step each frame, written as alpha a / 255, and at 0 writes a
+    /// transparent colour and stops.
     /// </summary>
     public IEnumerator FadeOut(Image image)
     {
@@ -71,10 +72,11 @@ public class SceneLoaderAsync : MonoBehaviour
             if (a <= 0)
             {
                 a = 0;
+                image.color = new Color(image.color.r, image.color.g, image.color.b, a);
                 print("end");
                 yield break;
             }
-            image.color = new Color(image.color.r, image.color.g, image.color.b, a);
+            image.color = new Color(image.color.r, image.color.g, image.color.b, a / 255f);
             yield return (null);
         }
     }
