@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GameOver : MonoBehaviour
 {
-    private void RestartLevel() {
+    public void RestartLevel() {
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 }
