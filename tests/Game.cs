@@ -20,6 +20,14 @@ static class Game
         EngineHost.Run(1);
     }
 
+    public static void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        EngineHost.Run(1);
+    }
+
+    public static string Active => SceneManager.GetActiveScene().name;
+
     public static void Level() => Start(("Level 1", LevelScene.Build));
 
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();

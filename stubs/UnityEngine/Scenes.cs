@@ -33,7 +33,7 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            var operation = new AsyncOperation { sceneIndex = IndexOf(sceneName) };
+            var operation = new AsyncOperation { sceneIndex = IndexOf(sceneName), allowSceneActivation = true };
             return EngineHost.RequestLoad(operation) ? operation : null;
         }
 
