@@ -70,7 +70,7 @@ public class Chart : MonoBehaviour
                 }
                 // During measuring this shows whatever avarageMeasuredPain holds, because
                 // CalculatePain only runs after measuring stops.
-                painResultDisplay.SetText("Pijn niveau: " + (System.Math.Round(avarageMeasuredPain, 2) * 10));
+                painResultDisplay.SetText("Pijn niveau: " + System.Math.Round(avarageMeasuredPain, 2));
             }
         }
     }
