@@ -78,8 +78,8 @@ public class PainManager : MonoBehaviour
         AmountOfMeasurements = PlayerPrefs.GetInt("Measurements");
         var date = System.DateTime.Now;
 
-        string dateString = date.Date.ToString();
-        string dateFormat = "Date:\n" + dateString.Substring(0, 9);
+        string dateString = date.Date.ToShortDateString();
+        string dateFormat = "Date:\n" + dateString;
         painMeasurementDates.Add(dateFormat);
         print(painMeasurementDates.Count);
         PlayerPrefs.SetString("Date" + AmountOfMeasurements, dateFormat);
