@@ -10,10 +10,19 @@ using Object = UnityEngine.Object;
 /// <summary>Starts scenes on the engine stand-in and plays the level as a player would.</summary>
 static class Game
 {
+    static string folder;
+
     /// <summary>Resets the stand-in onto a new data folder and adds the scenes, the first of which loads.</summary>
     public static void Start(params (string name, Action build)[] scenes)
     {
-        EngineHost.Reset(Path.Combine(Path.GetTempPath(), "paindiary-tests", Guid.NewGuid().ToString()));
+        folder = Path.Combine(Path.GetTempPath(), "paindiary-tests", Guid.NewGuid().ToString());
+        Restart(scenes);
+    }
+
+    /// <summary>A later run of the game: the same data folder, everything else anew.</summary>
+    public static void Restart(params (string name, Action build)[] scenes)
+    {
+        EngineHost.Reset(folder);
         EngineHost.Seed(1);
         foreach (var scene in scenes) EngineHost.AddScene(scene.name, scene.build);
         SceneManager.LoadScene(scenes[0].name);
