@@ -125,10 +125,12 @@ public class TurretTests
         Assert.Equal("Upgrade naar de volgende kannon: 50 goud", panel.gameObject.GetComponentInChildren<Text>().text);
 
         int before = score.Gold;
+        PlayerPrefs.SetString("CurrentBasicGoldTurret", "Ice");
         panel.UpgradeTurret();
         EngineHost.Run(1);
         Assert.True(turret == null);
         Assert.Equal("BasicGoldTurret", Game.TurretAt(Game.Tile(1).position).name);
+        Assert.Equal("Ice", Game.TurretAt(Game.Tile(1).position).GetComponent<SpriteRenderer>().sprite.name);
         Assert.False(panel.gameObject.activeSelf);
         Assert.Equal(before - 50, score.Gold);
     }

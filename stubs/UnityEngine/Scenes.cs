@@ -20,7 +20,14 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        internal static void RaiseLoaded(Scene scene) => sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
+        internal static void RaiseLoaded(Scene scene)
+        {
+            foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded?.GetInvocationList() ?? new System.Delegate[0])
+            {
+                try { handler(scene, LoadSceneMode.Single); }
+                catch (System.Exception e) { EngineHost.LogException(e); }
+            }
+        }
         internal static void Forget() => sceneLoaded = null;
 
         public static int sceneCountInBuildSettings => EngineHost.buildList.Count;
