@@ -127,7 +127,7 @@ public static class LevelScene
         return child.AddComponent<T>();
     }
 
-    static Transform SpawnPoint(float x, float y, float turnX, float turnY)
+    internal static Transform SpawnPoint(float x, float y, float turnX, float turnY)
     {
         var spawn = new GameObject("Spawn");
         spawn.transform.position = new Vector3(x, y, 0);
@@ -141,7 +141,7 @@ public static class LevelScene
         return spawn.transform;
     }
 
-    static GameObject Mob(string name)
+    internal static GameObject Mob(string name)
     {
         var bar = new GameObject("HealthBar");
         var barChild = new GameObject("Bar");
