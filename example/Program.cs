@@ -42,5 +42,4 @@ for (float nextLine = 300; !level.GameIsOver; EngineHost.Run(1))
     nextLine -= 30;
 }
 EngineHost.Run(1);
-Console.WriteLine($"{timer.text}  score {score.Score,4}  gold {score.Gold,4}  mobs alive {spawner.mobs.Count}");
 Console.WriteLine("Game over screen: " + GameObject.Find("EndScore").GetComponent<TextMeshProUGUI>().text);

@@ -10,7 +10,6 @@ using Object = UnityEngine.Object;
 
 public class DiaryTests
 {
-    static readonly Action Empty = () => { };
     static readonly Sprite[] Presets = Enumerable.Range(0, 6).Select(i => LevelScene.Blank("Preset" + i)).ToArray();
 
     static PainManager Pain()
@@ -48,7 +47,7 @@ public class DiaryTests
     [Fact]
     public void ThePainIsMeasuredOnTheChartAndSaved()
     {
-        Game.Start(("PainMeasureNew", ChartScene), ("PainAreaScene", Empty));
+        Game.Start(("PainMeasureNew", ChartScene), ("PainAreaScene", Game.Empty));
         var chart = Game.Find<Chart>();
         chart.StartMeasurering();
         EngineHost.Run(1);
@@ -82,7 +81,7 @@ public class DiaryTests
         {
             Pain();
             EngineHost.SetField(new GameObject("Meting").AddComponent<PijnMeting>(), "pointer", new GameObject("Pointer"));
-        }), ("PainAreaScene", Empty));
+        }), ("PainAreaScene", Game.Empty));
         var pointer = GameObject.Find("Pointer").transform;
         EngineHost.MouseAt(100, Screen.height / 2f);
         EngineHost.Run(1);
@@ -120,7 +119,7 @@ public class DiaryTests
     [Fact]
     public void ClickingABodyPartStoresItWithAScreenshotAndMovesOn()
     {
-        Game.Start(("PainAreaScene", AreaScene), ("MissionScreen", Empty));
+        Game.Start(("PainAreaScene", AreaScene), ("MissionScreen", Game.Empty));
         Game.Find<PainManager>().StorePainValue(5);
         Game.Click(new Vector3(-3, -3, 0));
         EngineHost.Run(5);

@@ -10,6 +10,7 @@ using Object = UnityEngine.Object;
 /// <summary>Starts scenes on the engine stand-in and plays the level as a player would.</summary>
 static class Game
 {
+    public static readonly Action Empty = () => { };
     static string folder;
 
     /// <summary>Resets the stand-in onto a new data folder and adds the scenes, the first of which loads.</summary>

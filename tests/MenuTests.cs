@@ -9,7 +9,6 @@ using Object = UnityEngine.Object;
 
 public class MenuTests
 {
-    static readonly Action Empty = () => { };
 
     static void Title()
     {
@@ -29,8 +28,8 @@ public class MenuTests
         panel.AddComponent<Fade>();
     }
 
-    static void StartAtTitle() => Game.Start(("Title", Title), ("NewMenuScene 1", Menu), ("LoadingScene", Empty),
-        ("PainMeasureNew", Empty), ("TutorialLevel", Empty), ("Level 1", Empty), ("PainAreaScene", Empty));
+    static void StartAtTitle() => Game.Start(("Title", Title), ("NewMenuScene 1", Menu), ("LoadingScene", Game.Empty),
+        ("PainMeasureNew", Game.Empty), ("TutorialLevel", Game.Empty), ("Level 1", Game.Empty), ("PainAreaScene", Game.Empty));
 
     [Fact]
     public void TheTitleLeadsToTheMenuWhichLoadsScenesAndQuits()
@@ -111,7 +110,7 @@ public class MenuTests
     [Fact]
     public void TheHudPausesSpeedsUpAndMovesBetweenLevels()
     {
-        Game.Start(("NewMenuScene 1", Empty), ("Level 1", Level), ("Level 2", Level));
+        Game.Start(("NewMenuScene 1", Game.Empty), ("Level 1", Level), ("Level 2", Level));
         PlayerPrefs.SetString("CurrentBasicGoldTurret", "Ruby");
         Game.Load("Level 1");
         var gui = Game.Find<InGameGUIScript>();

@@ -7,7 +7,6 @@ using Object = UnityEngine.Object;
 
 public class MissionTests
 {
-    static readonly Action Empty = () => { };
 
     static void MissionScreen()
     {
@@ -29,7 +28,7 @@ public class MissionTests
         }
     }
 
-    static (string, Action)[] Scenes() => new[] { ("MissionScreen", (Action)MissionScreen), ("NewMenuScene 1", Empty) }
+    static (string, Action)[] Scenes() => new[] { ("MissionScreen", (Action)MissionScreen), ("NewMenuScene 1", Game.Empty) }
         .Concat(Enumerable.Range(1, 8).Select(n => ("Level " + n, (Action)LevelScene.Build))).ToArray();
 
     [Fact]
@@ -96,7 +95,7 @@ public class MissionTests
     [Fact]
     public void ThePlayerChoosesATurretsSkinFromTheSavedOnes()
     {
-        Game.Start(("Boot", Empty), ("Skins", SkinsScene));
+        Game.Start(("Boot", Game.Empty), ("Skins", SkinsScene));
         PlayerPrefs.SetString("CurrentBasicGoldTurret", "Ruby");
         PlayerPrefs.SetString("BasicGoldTurretSkins", "Ruby,Ice");
         Game.Load("Skins");
