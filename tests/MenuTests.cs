@@ -9,7 +9,6 @@ using Object = UnityEngine.Object;
 
 public class MenuTests
 {
-
     static void Title()
     {
         var loader = new GameObject("SceneLoader").AddComponent<SceneLoaderAsync>();

@@ -7,7 +7,6 @@ using Object = UnityEngine.Object;
 
 public class MissionTests
 {
-
     static void MissionScreen()
     {
         var skins = new GameObject("SkinManager").AddComponent<SkinManager>();
