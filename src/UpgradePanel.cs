@@ -40,21 +40,6 @@ public class UpgradePanel : MonoBehaviour
     //We execute this when we open the upgrade panel, this will be the default state of the panel.
     public void Restart()
     {
-        // Sets the base cost of our upgrade in the bottom Text Box.
-        gameObject.GetComponentInChildren<Text>().text = "Upgraden kost: " + Mathf.RoundToInt(UPGRADE_COST * (1 + currentTurret.level / 2)) + " goud";
-
-        // If our turret level is max change the text in the bottom Text Box to 'Upgrade naar de volgende kannon: ' + TURRET_COST + ' goud'.
-        if (currentTurret.level >= MAX_LEVEL  && currentTurretUpgrade < list.Length - 1)
-        {
-            gameObject.GetComponentInChildren<Text>().text = "Upgrade naar de volgende kannon: " + TURRET_COST + " goud";
-        }
-
-        // If our turret has been max upgraded and there are no more possible upgrades change the text in the bottom Text Box to 'Maximaal geüpgraded'.
-        else if (currentTurretUpgrade >= list.Length - 1 && !(currentTurret.level < MAX_LEVEL))
-        {
-            gameObject.GetComponentInChildren<Text>().text = "Maximaal geüpgraded";
-        }
-
         // We are picking the turret that is currently picked to know what is the next possible turret to upgrade to.
         if (currentTurret.gameObject.name == "BasicTurret")
         {
@@ -71,6 +56,21 @@ public class UpgradePanel : MonoBehaviour
         else if (currentTurret.gameObject.name == "BasicGemTurret")
         {
             currentTurretUpgrade = 2;
+        }
+
+        // Sets the base cost of our upgrade in the bottom Text Box.
+        gameObject.GetComponentInChildren<Text>().text = "Upgraden kost: " + Mathf.RoundToInt(UPGRADE_COST * (1 + currentTurret.level / 2)) + " goud";
+
+        // If our turret level is max change the text in the bottom Text Box to 'Upgrade naar de volgende kannon: ' + TURRET_COST + ' goud'.
+        if (currentTurret.level >= MAX_LEVEL  && currentTurretUpgrade < list.Length - 1)
+        {
+            gameObject.GetComponentInChildren<Text>().text = "Upgrade naar de volgende kannon: " + TURRET_COST + " goud";
+        }
+
+        // If our turret has been max upgraded and there are no more possible upgrades change the text in the bottom Text Box to 'Maximaal geüpgraded'.
+        else if (currentTurretUpgrade >= list.Length - 1 && !(currentTurret.level < MAX_LEVEL))
+        {
+            gameObject.GetComponentInChildren<Text>().text = "Maximaal geüpgraded";
         }
     }
 

@@ -156,6 +156,12 @@ public class TurretTests
         Assert.Equal(5, gem.GetComponent<TurretScript>().level);
         Assert.Equal(805 - 90, score.Gold);
         Assert.Equal("Maximaal geüpgraded", panel.gameObject.GetComponentInChildren<Text>().text);
+
+        // A level-5 turret clicked after another turret's panel shows its own offer.
+        Game.Click(basic.transform.position);
+        for (int i = 0; i < 5; i++) panel.UpgradeTurret();
+        Game.Click(gem.transform.position);
+        Assert.Equal("Maximaal geüpgraded", panel.gameObject.GetComponentInChildren<Text>().text);
     }
 
     [Fact]
