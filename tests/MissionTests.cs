@@ -27,7 +27,7 @@ public class MissionTests
         }
     }
 
-    static (string, Action)[] Scenes() => new[] { ("MissionScreen", (Action)MissionScreen), ("NewMenuScene 1", Game.Empty) }
+    static (string, Action)[] Scenes() => new[] { ("MissionScreen", (Action)MissionScreen), ("NewMenuScene 1", () => new GameObject("Menu").AddComponent<MenuUI>()) }
         .Concat(Enumerable.Range(1, 8).Select(n => ("Level " + n, (Action)LevelScene.Build))).ToArray();
 
     [Fact]
@@ -70,6 +70,11 @@ public class MissionTests
         Assert.Single(LevelScene.TurretNames, name => PlayerPrefs.GetString(name + "Skins") == skin);
         Assert.True(Object.FindObjectOfType<MissionController>() == null);
         Assert.Equal("NewMenuScene 1", Game.Active);
+
+        // Quitting from the menu writes the skin, so the next start still has it.
+        Game.Find<MenuUI>().Exit();
+        Game.Restart(Scenes());
+        Assert.Single(LevelScene.TurretNames, name => PlayerPrefs.GetString(name + "Skins") == skin);
     }
 
     static void SkinsScene()

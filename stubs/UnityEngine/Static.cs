@@ -84,7 +84,12 @@ namespace UnityEngine
     {
         public static string dataPath { get; internal set; }
         internal static bool quitRequested;
-        public static void Quit() => quitRequested = true;
+        /// <summary>Records the request and writes PlayerPrefs, as Unity does when it quits.</summary>
+        public static void Quit()
+        {
+            quitRequested = true;
+            PlayerPrefs.Save();
+        }
     }
 
     public static class ScreenCapture
