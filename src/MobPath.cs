@@ -24,8 +24,8 @@ public class MobPath : MonoBehaviour
         {
             if (Vector2.Distance(transform.position, Wpoints[waypointIndex].position) < 0.1f)
             {
-                // Reaching the last waypoint costs 100 score and zero health, so MobHealth
-                // destroys the mob.
+                // Reaching the last waypoint costs 100 score and destroys the mob here, so
+                // MobHealth gives no kill reward for it.
                 if (waypointIndex < Wpoints.Length - 1)
                 {
                     waypointIndex++;
@@ -33,8 +33,8 @@ public class MobPath : MonoBehaviour
                 else
                 {
                     this.gameObject.GetComponent<MobHealth>().healthBar.SetSize(0);
-                    this.gameObject.GetComponent<MobHealth>().currentHealth = 0;
-                    scoreManager.SubtractScore(100);
+                    Destroy(this.gameObject);
+                    if (scoreManager != null) scoreManager.SubtractScore(100);
                 }
 
             }

@@ -10,6 +10,10 @@ public class LevelTests
     public void ALevelPlaysToItsEndWhereTheGameOverScreenShowsTheScore()
     {
         Game.Level();
+        var spawner = Game.Find<MobSpawner>();
+        // With no turret yet, the first mob walks off its path's end: that is no kill, so no reward.
+        while (spawner.MobsSpawned == 0 || spawner.mobs.Count == spawner.MobsSpawned) EngineHost.Run(1);
+        Assert.Equal(100, Game.Find<ScoreManager>().Gold);
         Assert.NotNull(Game.Place(0, 1));
         Assert.Equal(75, Game.Find<ScoreManager>().Gold);
         var gui = Game.Find<InGameGUIScript>();
@@ -17,7 +21,6 @@ public class LevelTests
         gui.SpeedUp();
 
         var level = Game.Find<LevelManager>();
-        var spawner = Game.Find<MobSpawner>();
         var killed = new HashSet<GameObject>();
         while (!level.GameIsOver)
         {
