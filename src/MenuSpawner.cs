@@ -64,6 +64,7 @@ public class MenuSpawner : MonoBehaviour
 
     public void SpawnMobAt(Vector3 cordinates)
     {
-        Instantiate(mob, cordinates, Quaternion.identity);
+        var mobInstance = Instantiate(mob, cordinates, Quaternion.identity) as GameObject;
+        mobInstance.GetComponent<MobPath>().SetPathWaypoints(Spawns[Random.Range(0, Spawns.Length)].GetComponent<Waypoints>().GetWaypoints());
     }
 }

@@ -82,7 +82,7 @@ public class MobHealth : MonoBehaviour
     private void OnDestroy()
     {
         // Keeps the spawner's list limited to living mobs.
-        mobSpawner.mobs.Remove(this.gameObject);
+        if (mobSpawner != null) mobSpawner.mobs.Remove(this.gameObject);
     }
 
 }

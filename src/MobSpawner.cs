@@ -144,11 +144,12 @@ public class MobSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Places a mob with no path, spawner link or power-up.
+    /// Places a mob on a random spawn's path, with no spawner link or power-up.
     /// </summary>
     public void SpawnMobAt(Vector3 cordinates)
     {
-        Instantiate(mob, cordinates, Quaternion.identity);
+        GameObject placed = Instantiate(mob, cordinates, Quaternion.identity);
+        placed.GetComponent<MobPath>().SetPathWaypoints(Spawns[Random.Range(0, Spawns.Length)].GetComponent<Waypoints>().GetWaypoints());
 
     }
 

@@ -80,9 +80,9 @@ public class SmallJobTests
         (menu.mob, menu.boss, menu.Spawns) = (LevelScene.Mob("Monster"), LevelScene.Mob("Boss"), spawns.Take(2).ToArray());
         (menu.spawnMaxCooldown, menu.bossSpawnChance, menu.mobSpeed, menu.bossSpeed, menu.bossHealth) = (0.5f, 2, 2, 1, 200);
         var waves = new GameObject("Waves").AddComponent<Spawn>();
-        (waves.mob, waves.spawnOne, waves.spawnTwo, waves.spawnThree, waves.MobsToSpawn) = (LevelScene.Mob("Wave"), spawns[0], spawns[1], spawns[2], 2);
+        (waves.mob, waves.spawnOne, waves.spawnTwo, waves.spawnThree, waves.MobsToSpawn) = (EngineHost.MakeAsset(new GameObject("Wave") { tag = "Mob" }), spawns[0], spawns[1], spawns[2], 2);
         var level = new GameObject("MobSpawner").AddComponent<MobSpawner>();
-        (level.mob, level.enabled) = (menu.mob, false);
+        (level.mob, level.Spawns, level.enabled) = (menu.mob, menu.Spawns, false);
     }
 
     [Fact]
@@ -116,6 +116,10 @@ public class SmallJobTests
 
         Game.Find<MobSpawner>().SpawnMobAt(new Vector3(4, 4, 0));
         Assert.Single(GameObject.FindGameObjectsWithTag("Mob"), m => m.transform.position.x == 4 && m.transform.position.y == 4);
+        Game.Find<MenuSpawner>().SpawnMobAt(new Vector3(5, 5, 0));
+        EngineHost.Run(5);
+        // Menu mobs leave at their path's end with no score or spawner to tell, and placed mobs walk a path.
+        Assert.DoesNotContain(EngineHost.Log, line => line.StartsWith("Error"));
     }
 
     static void Walkers()
