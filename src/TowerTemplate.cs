@@ -79,6 +79,7 @@ public class TowerTemplate : MonoBehaviour
         if (buildModeActive == false)
             return;
 
+        CheckForDisable();
         SetTemplateColor();
         SetTurretTileColor();
         GetInput();

@@ -52,6 +52,9 @@ public class TurretTests
         Game.Place(0, 1);
         Game.Find<BuildManager>().SelectBuilding(0);
         Game.Click(new Vector3(5, 4, 0));
+        EngineHost.Pointer(Game.Find<InGameGUIScript>().shopPanel);
+        Assert.Null(Game.Place(0, 2));
+        EngineHost.Pointer(null);
         Assert.Null(Game.Place(2, 2));
         Assert.Single(GameObject.FindGameObjectsWithTag("Turret"));
         Assert.Equal(75, Game.Find<ScoreManager>().Gold);
