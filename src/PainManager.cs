@@ -40,16 +40,16 @@ public class PainManager : MonoBehaviour
         foreach (string element in painAreas)
             painArea.Add(element);
 
-        // Each stored area image is a file path, so a missing file makes ReadAllBytes throw and
-        // stops loading the pain values below.
+        // Each stored area image is a file path; an entry without its file keeps a blank texture,
+        // so the lists stay aligned and the pain values below still load.
         string[] painLocations = GetAllStrings("AreaImage");
         foreach (string element in painLocations)
         {
             print(element);
-            var bytes1 = File.ReadAllBytes(element);
+            var bytes1 = File.Exists(element) ? File.ReadAllBytes(element) : null;
             // LoadImage replaces the 480x360 size with the size of the PNG it reads.
             Texture2D tex = new Texture2D(480, 360, TextureFormat.ARGB32, false);
-            tex.LoadImage(bytes1);
+            if (bytes1 != null) tex.LoadImage(bytes1);
             painLocation.Add(tex);
         }
 
@@ -123,7 +123,7 @@ public class PainManager : MonoBehaviour
 
         painLocation.Add(texture);
 
-        string path = Application.dataPath;
+        string path = Application.persistentDataPath;
         path += "/painImages";
         if (!Directory.Exists(path))
         {

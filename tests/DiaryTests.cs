@@ -129,7 +129,7 @@ public class DiaryTests
         Game.Click(new Vector3(2, 1, 0));
         Assert.False(GameObject.Find("Question") != null);
         Assert.Equal("Pijn locatie:\nArm", PlayerPrefs.GetString("Area0"));
-        string file = Path.Combine(Application.dataPath, "painImages", "bodyPain0.png");
+        string file = Path.Combine(Application.persistentDataPath, "painImages", "bodyPain0.png");
         Assert.Equal(file, PlayerPrefs.GetString("AreaImage0").Replace('/', Path.DirectorySeparatorChar));
         var texture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
         texture.LoadImage(File.ReadAllBytes(file));
@@ -167,6 +167,8 @@ public class DiaryTests
             pain.StorePainValue(value);
             pain.StorePainArea("Pijn locatie:\nArm", new Texture2D(4, 3, TextureFormat.ARGB32, false));
         }
+        // A value whose body part was never picked still loads.
+        pain.StorePainValue(4);
 
         Game.Restart(("Metingen", () =>
         {
@@ -174,11 +176,11 @@ public class DiaryTests
             EngineHost.SetField(new GameObject("Metingen").AddComponent<MetingenManager>(), "metingBlock", Block());
         }));
         pain = Game.Find<PainManager>();
-        Assert.Equal(new[] { 0.5f, 9.35f }, pain.painValues);
-        Assert.Equal(new[] { Presets[0], Presets[5] }, pain.painImages);
+        Assert.Equal(new[] { 0.5f, 9.35f, 4f }, pain.painValues);
+        Assert.Equal(new[] { Presets[0], Presets[5], Presets[2] }, pain.painImages);
         Assert.Equal(4, pain.painLocation[1].width);
         GameObject[] blocks = Object.FindObjectsOfType<MetingGegevensUI>().Select(b => b.gameObject).ToArray();
-        Assert.Equal(2, blocks.Length);
+        Assert.Equal(3, blocks.Length);
         Func<string, GameObject> part = name => blocks[1].GetComponentsInChildren<Transform>().Concat(blocks[1].transform.Cast<Transform>()).First(t => t.name == name).gameObject;
         Assert.Equal(Presets[5], part("PainImage").GetComponent<Image>().sprite);
         Assert.Equal(4, part("PainLocation").GetComponent<Image>().sprite.texture.width);

@@ -83,6 +83,8 @@ namespace UnityEngine
     public static class Application
     {
         public static string dataPath { get; internal set; }
+        /// <summary>The stand-in has one data folder, so this is dataPath too.</summary>
+        public static string persistentDataPath => dataPath;
         internal static bool quitRequested;
         /// <summary>Records the request and writes PlayerPrefs, as Unity does when it quits.</summary>
         public static void Quit()
