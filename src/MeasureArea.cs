@@ -86,8 +86,8 @@ public class MeasureArea : MonoBehaviour
     }
 
     private void GetInput() { 
-        // Only a click over a collider starts storing and zooming.
-        if (Input.GetMouseButtonDown(0) && GetPainArea() != "") {
+        // Only the first click over a collider starts storing and zooming.
+        if (Input.GetMouseButtonDown(0) && GetComponent<PointerFollower>().active && GetPainArea() != "") {
             StartCoroutine(StorePainArea());
             GetComponent<PointerFollower>().active = false;
             zoom = true;

@@ -59,4 +59,9 @@ public class MissionController : MonoBehaviour
         var foundObjectWithTag = GameObject.FindGameObjectWithTag("LevelManager");
         levelManager = foundObjectWithTag.GetComponent<LevelManager>();
     }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
 }
