@@ -46,7 +46,7 @@ public class MenuSpawner : MonoBehaviour
 
         // Checks for boss spawn chance
         if (Random.Range(0, bossSpawnChance) == 1){
-            var bossInstance = Instantiate(boss, Spawn, Quaternion.identity) as GameObject;
+            var bossInstance = Instantiate(boss, Spawn, Quaternion.identity);
             bossInstance.GetComponent<MobPath>().SetPathWaypoints(PathWaypoints);
             bossInstance.GetComponent<MobPath>().speed = bossSpeed;
             bossInstance.GetComponent<MobHealth>().maxHealth = bossHealth;
@@ -54,7 +54,7 @@ public class MenuSpawner : MonoBehaviour
 
         // Spawns mob
         else{
-            var mobInstance = Instantiate(mob, Spawn, Quaternion.identity) as GameObject;
+            var mobInstance = Instantiate(mob, Spawn, Quaternion.identity);
             mobInstance.GetComponent<MobPath>().SetPathWaypoints(PathWaypoints);
             mobInstance.GetComponent<MobPath>().speed = mobSpeed;
             mobInstance.GetComponent<MobHealth>().maxHealth = mobHealth;
@@ -64,7 +64,7 @@ public class MenuSpawner : MonoBehaviour
 
     public void SpawnMobAt(Vector3 cordinates)
     {
-        var mobInstance = Instantiate(mob, cordinates, Quaternion.identity) as GameObject;
+        var mobInstance = Instantiate(mob, cordinates, Quaternion.identity);
         mobInstance.GetComponent<MobPath>().SetPathWaypoints(Spawns[Random.Range(0, Spawns.Length)].GetComponent<Waypoints>().GetWaypoints());
     }
 }

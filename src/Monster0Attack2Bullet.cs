@@ -16,7 +16,7 @@ public class Monster0Attack2Bullet : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.T))
         {
             // Each T press spawns one Bullet1 here, unrotated.
-            var spel = Instantiate(Bullet1, transform.position, Quaternion.identity);
+            Instantiate(Bullet1, transform.position, Quaternion.identity);
         }
 
     }

@@ -59,8 +59,7 @@ public class SceneLoaderAsync : MonoBehaviour
     /// </summary>
     public IEnumerator FadeOut(Image image)
     {
-        var i = image;
-        img = i;
+        img = image;
         print("start");
         float t = 1f;
         float a = 255f;

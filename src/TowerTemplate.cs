@@ -206,7 +206,7 @@ public class TowerTemplate : MonoBehaviour
         if (tutorial != null && !tutorial.PlaceTurret)
             tutorial.PlaceTurret = true;
 
-        GameObject newBuilding = Instantiate(buildingPrefab[buildingSelected], templateTransform.position, Quaternion.identity) as GameObject;
+        GameObject newBuilding = Instantiate(buildingPrefab[buildingSelected], templateTransform.position, Quaternion.identity);
         // Instantiate appends "(Clone)". The prefab name is restored because it forms the
         // PlayerPrefs skin key.
         newBuilding.name = buildingPrefab[buildingSelected].name;
@@ -228,15 +228,15 @@ public class TowerTemplate : MonoBehaviour
         // These deductions must match the costs in HasEnoughResources.
         if (buildingSelected == 0)
         {
-            scoreManager.SubtractGold((int)25);
+            scoreManager.SubtractGold(25);
         }
         else if (buildingSelected == 1)
         {
-            scoreManager.SubtractGold((int)100);
+            scoreManager.SubtractGold(100);
         }
         else if (buildingSelected == 2)
         {
-            scoreManager.SubtractGold((int)200);
+            scoreManager.SubtractGold(200);
         }
     }
 

@@ -43,9 +43,9 @@ public class Turret : MonoBehaviour
         {
             // Keeps the closest mob this frame. With no mobs, closestEnemy keeps its earlier
             // value.
-            if(dist > Vector3.Distance(new Vector3(i.transform.position.x, i.transform.position.y, i.transform.position.z), spriteTransform.position))
+            if(dist > Vector3.Distance(i.transform.position, spriteTransform.position))
             {
-                dist = Vector3.Distance(new Vector3(i.transform.position.x, i.transform.position.y, i.transform.position.z), spriteTransform.position);
+                dist = Vector3.Distance(i.transform.position, spriteTransform.position);
                 closestEnemy = i;
             }
         }

@@ -105,9 +105,9 @@ public class TurretScript : MonoBehaviour
         foreach (GameObject i in enemies)
         {
             // Same nearest-mob search as Turret; with no mobs the last target stays.
-            if (dist > Vector3.Distance(new Vector3(i.transform.position.x, i.transform.position.y, i.transform.position.z), transform.position))
+            if (dist > Vector3.Distance(i.transform.position, transform.position))
             {
-                dist = Vector3.Distance(new Vector3(i.transform.position.x, i.transform.position.y, i.transform.position.z), transform.position);
+                dist = Vector3.Distance(i.transform.position, transform.position);
                 closestEnemy = i;
             }
         }
