@@ -28,7 +28,7 @@ public class InGameGUIScript : MonoBehaviour
     public GameObject rewardScreen;
     public GameObject nextLevelBtn;
 
-    private GameObject LevelManager;
+    private GameObject levelManagerObject;
     private LevelManager LevelManagerScript;
     [SerializeField] private TextMeshProUGUI endScoreDisplay;
 
@@ -43,8 +43,8 @@ public class InGameGUIScript : MonoBehaviour
     {
         skinManager = FindObjectOfType<SkinManager>();
 
-        LevelManager = GameObject.FindGameObjectWithTag("LevelManager");
-        LevelManagerScript = LevelManager.GetComponent<LevelManager>();
+        levelManagerObject = GameObject.FindGameObjectWithTag("LevelManager");
+        LevelManagerScript = levelManagerObject.GetComponent<LevelManager>();
 
         currentScene = SceneManager.GetActiveScene().buildIndex;
 

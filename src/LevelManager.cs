@@ -43,12 +43,12 @@ public class LevelManager : MonoBehaviour
             SpawnMobs();
             // Formats the value from before this frame's subtraction, e.g. 125.4 seconds left
             // shows "02:05".
-            string Timer = string.Format("{00:00}:{1:00}", minutes, seconds);
+            string formattedTime = string.Format("{00:00}:{1:00}", minutes, seconds);
             levelDuration -= Time.deltaTime;
             if (timerText != null) {
-                if (Timer != null)
+                if (formattedTime != null)
                 {
-                    timerText.text = Timer;
+                    timerText.text = formattedTime;
                 }
             }
         }

@@ -40,13 +40,13 @@ public class MenuSpawner : MonoBehaviour
         coolDownCounter = 0;
         // The int Random.Range excludes its max, so every index in Spawns can be picked.
         var spawnLocation = Random.Range(0, Spawns.Length);
-        Vector3 Spawn = Spawns[spawnLocation].transform.position;
+        Vector3 spawnPosition = Spawns[spawnLocation].transform.position;
         // Every spawn point must carry a Waypoints component.
         PathWaypoints = Spawns[spawnLocation].GetComponent<Waypoints>().GetWaypoints();
 
         // Checks for boss spawn chance
         if (Random.Range(0, bossSpawnChance) == 1){
-            var bossInstance = Instantiate(boss, Spawn, Quaternion.identity);
+            var bossInstance = Instantiate(boss, spawnPosition, Quaternion.identity);
             bossInstance.GetComponent<MobPath>().SetPathWaypoints(PathWaypoints);
             bossInstance.GetComponent<MobPath>().speed = bossSpeed;
             bossInstance.GetComponent<MobHealth>().maxHealth = bossHealth;
@@ -54,7 +54,7 @@ public class MenuSpawner : MonoBehaviour
 
         // Spawns mob
         else{
-            var mobInstance = Instantiate(mob, Spawn, Quaternion.identity);
+            var mobInstance = Instantiate(mob, spawnPosition, Quaternion.identity);
             mobInstance.GetComponent<MobPath>().SetPathWaypoints(PathWaypoints);
             mobInstance.GetComponent<MobPath>().speed = mobSpeed;
             mobInstance.GetComponent<MobHealth>().maxHealth = mobHealth;

@@ -21,7 +21,7 @@ public class MetingGegevensUI : MonoBehaviour, IPointerEnterHandler, IPointerExi
         }
     }
 
-    public void OnPointerEnter(PointerEventData eventDate) {
+    public void OnPointerEnter(PointerEventData eventData) {
         foreach (GameObject child in children) {
             if (child.name == "PainLocation" || child.name == "PainArea" || child.name == "Panel")
                 child.gameObject.SetActive(true);
@@ -30,7 +30,7 @@ public class MetingGegevensUI : MonoBehaviour, IPointerEnterHandler, IPointerExi
         }
     }
 
-    public void OnPointerExit(PointerEventData eventDate) {
+    public void OnPointerExit(PointerEventData eventData) {
         foreach (GameObject child in children) {
             if (child.name == "PainLocation" || child.name == "PainArea" || child.name == "Panel")
                 child.gameObject.SetActive(false);

@@ -88,11 +88,11 @@ public class MobSpawner : MonoBehaviour
             }
             else
             {
-                GameObject mobss = Instantiate(mob, pos, Quaternion.identity);
-                mobss.GetComponent<MobPath>().SetPathWaypoints(PathWaypoints);
-                mobss.GetComponent<MobPath>().speed = mobSpeed;
-                mobss.GetComponent<MobHealth>().maxHealth = mobHealth;
-                AddMob(mobss);
+                GameObject mobInstance = Instantiate(mob, pos, Quaternion.identity);
+                mobInstance.GetComponent<MobPath>().SetPathWaypoints(PathWaypoints);
+                mobInstance.GetComponent<MobPath>().speed = mobSpeed;
+                mobInstance.GetComponent<MobHealth>().maxHealth = mobHealth;
+                AddMob(mobInstance);
             }
 
             spawnMaxCooldown -= decreaseCooldownBy;

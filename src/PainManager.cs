@@ -46,10 +46,10 @@ public class PainManager : MonoBehaviour
         foreach (string element in painLocations)
         {
             print(element);
-            var bytes1 = File.Exists(element) ? File.ReadAllBytes(element) : null;
+            var bytes = File.Exists(element) ? File.ReadAllBytes(element) : null;
             // LoadImage replaces the 480x360 size with the size of the PNG it reads.
             Texture2D tex = new Texture2D(480, 360, TextureFormat.ARGB32, false);
-            if (bytes1 != null) tex.LoadImage(bytes1);
+            if (bytes != null) tex.LoadImage(bytes);
             painLocation.Add(tex);
         }
 

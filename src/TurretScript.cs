@@ -151,14 +151,14 @@ public class TurretScript : MonoBehaviour
     {
         float x;
         float y;
-        float z = 20;
+        float angle = 20;
 
         for (int i = 0; i < (segments + 1); i++)
         {
-            x = Mathf.Sin(Mathf.Deg2Rad * z) * range;
-            y = Mathf.Cos(Mathf.Deg2Rad * z) * range;
+            x = Mathf.Sin(Mathf.Deg2Rad * angle) * range;
+            y = Mathf.Cos(Mathf.Deg2Rad * angle) * range;
             line.SetPosition(i, new Vector3(x, y, 0));
-            z += (360f / segments);
+            angle += (360f / segments);
         }
     }
 
